@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class BuildingScript : MonoBehaviour {
+	public int BuildingID;
+}
