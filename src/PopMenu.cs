@@ -94,13 +94,14 @@ public class PopMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Layouts 1 to 3 are hidden first, so only the chosen one is visible.
+	/// Layouts 1 to 4 are hidden first, so only the chosen one is visible.
 	/// </summary>
 	public void ChooseLayout (int Layout)
 	{
 		Layout_1.SetActive (false);
 		Layout_2.SetActive (false);
 		Layout_3.SetActive (false);
+		Layout_4.SetActive (false);
       
 		if (Layout == 1) {
 			Txt = Layout_1_txt.GetComponent<UILabel> ();
