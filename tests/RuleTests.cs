@@ -65,13 +65,13 @@ public class RuleTests {
 		}
 		Engine.Run (30);
 		Assert.False (Car.Crashed || Car.EngineSmokeParticles.activeSelf);
-		TextWriter Console = System.Console.Out;
+		TextWriter Standard = System.Console.Out;
 		StringWriter Out = new StringWriter ();
 		System.Console.SetOut (Out);
 		S.Cars [1].gameObject.SendMessage ("OnCollisionEnter", new Collision (S.Obstacle));
 		Car.Parked = true;
 		Car.gameObject.SendMessage ("OnCollisionEnter", new Collision (S.Obstacle));
-		System.Console.SetOut (Console);
+		System.Console.SetOut (Standard);
 		Assert.Single (Out.ToString ().Split ('\n'), L => L.Contains ("CarHonk"));
 		Engine.Run (30);
 		Assert.True (Car.Crashed);
