@@ -70,7 +70,7 @@ public static class Program {
 		WriteLine ($"case 107 accepted: Car_7_Owned = {PlayerPrefs.GetInt ("Car_7_Owned")}");
 		Pop.NewPopMenu (2, false, 3, "You took over the building.");
 		Pop.Click_Accept ();
-		WriteLine ($"case 3 accepted opens: {Pop.Txt.text.Split ('\n') [0]}");
+		WriteLine ($"case 3 accepted opens: {Pop.Txt.text.Split ('\n') [0]}, paused {S.GM.Paused}");
 		Pop.CloseMenu ();
 		WriteLine ($"case 6 closed opens: {Pop.Txt.text}");
 		Pop.Click_Accept ();
@@ -80,6 +80,9 @@ public static class Program {
 		WriteLine ($"case 8 accepted opens: {Pop.Txt.text}");
 		Pop.Click_Accept ();
 		WriteLine ($"case 9 accepted: SupersonicReward = {PlayerPrefs.GetInt ("SupersonicReward")}, paused {S.GM.Paused}");
+		Pop.NewPopMenu (2, false, 22, "Double your reward?");
+		Pop.Click_Accept ();
+		WriteLine ($"case 22 accepted: SupersonicReward = {PlayerPrefs.GetInt ("SupersonicReward")}, open {Pop.PopOpen}, paused {S.GM.Paused}");
 		Pop.NewPopMenu (4, true, 11, "Mission complete", null, true);
 		Engine.Run (199);
 		WriteLine ($"a timed dialog is open after 3.98 s: {Pop.PopOpen}");

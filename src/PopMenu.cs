@@ -269,8 +269,10 @@ public class PopMenu : MonoBehaviour
 		}
 
 		// This runs after any follow-up dialog has replaced AcceptCase. For example, accepting
-		// case 8 opens case 9, and case 9 stays paused.
-		CloseMenuChecksALL ();
+		// case 8 opens case 9, and case 9 stays paused. Case 22 stays open, so it stays paused too.
+		if (AcceptCase != 22) {
+			CloseMenuChecksALL ();
+		}
 
 	}
 
@@ -319,12 +321,12 @@ public class PopMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Cases 4, 5 and 9 stay paused because another menu or the revive flow follows.
+	/// Cases 4, 5, 6 and 9 stay paused because another menu or the revive flow follows.
 	/// </summary>
 	public void CloseMenuChecksALL ()
 	{
 		// disable pause mode on all cases except those
-		if (AcceptCase != 4 && AcceptCase != 5 && AcceptCase != 9) {
+		if (AcceptCase != 4 && AcceptCase != 5 && AcceptCase != 6 && AcceptCase != 9) {
 			Debug.Log("AcceptCase: " + AcceptCase);
 			GM.Paused = false;
 		}

@@ -99,6 +99,9 @@ public class JobTests {
 		S.Pop.Click_Accept ();
 		Assert.Equal (1, PlayerPrefs.GetInt ("Car_7_Owned"));
 		Assert.False (S.Pop.PopOpen || S.GM.Paused);
+		S.Pop.NewPopMenu (1, false, 22, "Double the reward?");
+		S.Pop.Click_Accept ();
+		Assert.True (S.Pop.PopOpen && S.GM.Paused && PlayerPrefs.GetInt ("SupersonicReward") == 2);
 	}
 
 	[Fact]

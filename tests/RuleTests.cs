@@ -108,6 +108,7 @@ public class RuleTests {
 		Pop.NewPopMenu (2, false, 3, "Captured");
 		Pop.Click_Accept ();
 		Assert.StartsWith ("Would you like to the shop?", Pop.Txt.text);
+		Assert.True (S.GM.Paused);
 		Pop.CloseMenu ();
 		Assert.Equal ("Do you want to enter the building and start the mission?", Pop.Txt.text);
 		Pop.Click_Accept ();
