@@ -187,7 +187,7 @@ public class AdvancedAiCarScript : MonoBehaviour {
 				
 					if (CollisionDetected == false) {
 						CurrentSpeed = MaxSpeed;
-						transform.Translate (Vector3.forward * (1f * CurrentSpeed * Time.deltaTime));
+						transform.Translate (Vector3.forward * (CurrentSpeed * Time.deltaTime));
 
 						// A left turn counts positive turning_degree down by degree_each per
 						// executed step, e.g. 90 takes 90 steps. A right turn counts a negative
@@ -224,12 +224,12 @@ public class AdvancedAiCarScript : MonoBehaviour {
 		bool FoundCollision = false;
 		for (int i = 0; i < AIcars.Length; i++) {
 			if (AIcars [i] != null && AIcars [i].GetComponent < AdvancedAiCarScript > ().enabled == true && CarID != AIcars [i].GetComponent < AdvancedAiCarScript > ().CarID) {
-				Vector3 toTargetn = (AIcars [i].transform.position - transform.position).normalized;
-				float nnm = Vector3.Dot (toTargetn, transform.forward);
+				Vector3 ToCar = (AIcars [i].transform.position - transform.position).normalized;
+				float CarDot = Vector3.Dot (ToCar, transform.forward);
 			
 				// A dot product above 0.7 means within about 45 degrees of forward. The target
 				// must also be closer than 10 units.
-				if (nnm > 0.7f && Vector3.Distance (transform.position, AIcars [i].transform.position) < 10) {
+				if (CarDot > 0.7f && Vector3.Distance (transform.position, AIcars [i].transform.position) < 10) {
 					FoundCollision = true;
 					CollisionDetected = true;
 					break;
@@ -239,19 +239,19 @@ public class AdvancedAiCarScript : MonoBehaviour {
 		}
     
         
-        Vector3 toTargetn2 = (GM.PlayerGameObject.transform.position - transform.position).normalized;
-		float nnm2 = Vector3.Dot (toTargetn2, transform.forward);
-		if (nnm2 > 0.7f && Vector3.Distance (transform.position, GM.PlayerGameObject.transform.position) < 10) {
+        Vector3 ToPlayer = (GM.PlayerGameObject.transform.position - transform.position).normalized;
+		float PlayerDot = Vector3.Dot (ToPlayer, transform.forward);
+		if (PlayerDot > 0.7f && Vector3.Distance (transform.position, GM.PlayerGameObject.transform.position) < 10) {
 			FoundCollision = true;
 			CollisionDetected = true;
 		}
 		yield return null;
 
 		for (int i = 0; i < GM.PM.PlayerCars.Count; i++) {
-			Vector3 toTargetn3 = (GM.PM.PlayerCars [i].transform.position - transform.position).normalized;
-			float nnm3 = Vector3.Dot (toTargetn3, transform.forward);
+			Vector3 ToPlayerCar = (GM.PM.PlayerCars [i].transform.position - transform.position).normalized;
+			float PlayerCarDot = Vector3.Dot (ToPlayerCar, transform.forward);
 
-			if (nnm3 > 0.7f && Vector3.Distance (transform.position, GM.PM.PlayerCars [i].transform.position) < 10) {
+			if (PlayerCarDot > 0.7f && Vector3.Distance (transform.position, GM.PM.PlayerCars [i].transform.position) < 10) {
 				FoundCollision = true;
 				CollisionDetected = true;
 				break;
@@ -335,7 +335,7 @@ public class AdvancedAiCarScript : MonoBehaviour {
 					if (WPInfo.AngleToTurn != -1000) {
 						turning_degree = WPInfo.AngleToTurn;
 					} else {
-						turning_degree = other.GetComponent<WaypointInfo> ().CalculateDegrees (this.transform);
+						turning_degree = WPInfo.CalculateDegrees (this.transform);
 					}
 
 					// Positive angles turn left. Zero or negative turn right, and zero gives a
